@@ -1,4 +1,6 @@
 using PalmScale.config;
+using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 
@@ -50,6 +52,49 @@ namespace PalmScale.Repositories
 
             DataTable result = _dataAccess.ExecuteQuery(query);
             return result;
+        }
+
+        /// <summary>
+        /// Links a user to a company; a pair already linked is refused with an exception.
+        /// </summary>
+        public bool SaveEnterpriseUser(int enterpriseId, int userId)
+        {
+            string checkQuery = @"
+            SELECT 
+                 [id]
+            FROM 
+                [dbo].[enterprise_users]
+            WHERE 
+                [enterprise_id] = @enterprise_id AND [user_id] = @user_id";
+
+            var parameters = new Dictionary<string, object>
+            {
+                { "@enterprise_id", enterpriseId },
+                { "@user_id", userId },
+                { "@created_at", DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss:fff") },
+                { "@updated_at", DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss:fff") }
+            };
+
+            if (_dataAccess.ExecuteScalarQuery(checkQuery, parameters).Count > 0)
+            {
+                throw new Exception("El usuario ya está asignado a esta empresa.");
+            }
+
+            string query = @"
+            INSERT INTO [dbo].[enterprise_users] (
+                 [enterprise_id],
+                 [user_id],
+                 [created_at],
+                 [updated_at]
+            )
+            VALUES (
+                 @enterprise_id,
+                 @user_id,
+                 @created_at,
+                 @updated_at
+            )";
+
+            return _dataAccess.ExecuteNonQuery(query, parameters);
         }
     }
 }

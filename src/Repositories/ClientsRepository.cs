@@ -188,6 +188,7 @@ namespace PalmScale.Repositories
                 UPDATE [dbo].[customers]
                 SET 
                     [name] = @name,
+                    [rtn] = @rtn,
                     [phone] = @phone,
                     [address] = @address,
                     [updated_at] = @updated_at
@@ -198,6 +199,7 @@ namespace PalmScale.Repositories
                 {
                     { "@id", id },
                     { "@name", Utility.ToTitleCase(name.Trim()) },
+                    { "@rtn", newRtn.Trim() },
                     { "@phone", phone.Trim() },
                     { "@address", address.Trim() },
                     { "@updated_at", DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss:fff") }

@@ -260,9 +260,9 @@ namespace PalmScale.Repositories
 
         public bool DeleteEnterprise(int id)
         {
-            // Consulta SQL para eliminar un registro de la tabla empresas
+            // Consulta SQL para eliminar un registro de la tabla enterprises
             string query = @"
-                DELETE FROM [configuracion].[empresas]
+                DELETE FROM [dbo].[enterprises]
                 WHERE 
                     [id] = @id";
 
@@ -281,7 +281,7 @@ namespace PalmScale.Repositories
             SELECT 
                 * 
             FROM 
-                [configuracion].[empresas]";
+                [dbo].[enterprises]";
 
             // Ejecutar la consulta y obtener el resultado
             var resultTable = _dataAccess.ExecuteQuery(query, null);

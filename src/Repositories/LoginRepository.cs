@@ -32,23 +32,24 @@ namespace PalmScale.Repositories
             // inner.
             try
             {
-                // The inner joins drop a user who lacks a role_users or enterprise_users row, so
-                // such a user comes back as not found rather than reaching the null checks. A user
-                // with several roles or companies yields several rows, and only the first is used.
+                // The left joins keep a user who lacks a role_users or enterprise_users row, so the
+                // null checks below can report it. A user with several roles or companies yields
+                // several rows, and only the first is used.
                 string query = @"
                  SELECT
                     u.[id],            
                     u.[name],
                     u.[password],
+                    u.[password_temporal],
                     r.id AS 'roles_id',
                     eu.[enterprise_id]
                 FROM 
                     [dbo].[users] AS u
-                INNER JOIN 
+                LEFT JOIN 
                     [dbo].[role_users] AS ru ON ru.user_id = u.id
-                INNER JOIN 
+                LEFT JOIN 
                     [dbo].[roles] AS r ON ru.role_id = r.id
-                INNER JOIN 
+                LEFT JOIN 
                     [dbo].[enterprise_users] AS eu ON u.[id] = eu.[user_id]
                 WHERE 
                     [email]= @email";
@@ -75,9 +76,8 @@ namespace PalmScale.Repositories
                         throw new Exception("Error: El usaurio no tiene asignado un rol, por favor corregir.");
 
                     string storedHashedPassword = results[0]["password"].ToString();
-                    // This is always false here, so a login never reports a temporary password
-                    // even after recovery has set the password_temporal flag.
-                    var passwordTemporal = false;
+                    // Set by recovery and for a new administrator: the password must be changed.
+                    var passwordTemporal = results[0]["password_temporal"] as bool? == true;
 
                     if (PasswordHelper.VerifyPassword(password, storedHashedPassword))
                     {
@@ -125,11 +125,11 @@ namespace PalmScale.Repositories
                 string checkQuery = @"
                 SELECT 
                     [id],
-                    [nombre]
+                    [name]
                 FROM 
                    [dbo].[users]
                 WHERE 
-                    [correo] = @Email";
+                    [email] = @Email";
 
                 // The same trimmed address is used for the lookup and the update, so both touch
                 // the same rows.
@@ -144,7 +144,7 @@ namespace PalmScale.Repositories
                     throw new InvalidOperationException("El correo electrónico no está registrado.");
                 }
 
-                string nombreDeUsuario = result[0]["nombre"].ToString();
+                string nombreDeUsuario = result[0]["name"].ToString();
                 // Generar nueva contraseña temporal
                 string newPassword = PasswordHelper.GenerateRandomPassword(8);
                 string newPasswordHashed = PasswordHelper.HashPassword(newPassword);
@@ -153,10 +153,10 @@ namespace PalmScale.Repositories
                 string updateQuery = @"
                 UPDATE [dbo].[users]
                 SET 
-                    [pass] = @NewPassword,
+                    [password] = @NewPassword,
                     [password_temporal] = @password_temporal
                 WHERE 
-                    [correo] = @Email
+                    [email] = @Email
                 ";
 
                 var updateParameters = new Dictionary<string, object>
@@ -205,12 +205,12 @@ namespace PalmScale.Repositories
                 // Consultar la contraseña y el nombre del usuario
                 string checkQuery = @"
                 SELECT 
-                    [pass],
-                    [nombre]
+                    [password],
+                    [name]
                 FROM 
                     [dbo].[users]
                 WHERE 
-                    [correo] = @Email";
+                    [email] = @Email";
 
                 var checkParameters = new Dictionary<string, object>
                 {
@@ -223,8 +223,8 @@ namespace PalmScale.Repositories
                     throw new InvalidOperationException("El correo electrónico no está registrado.");
                 }
 
-                string nombreDeUsuario = result[0]["nombre"].ToString();
-                string storedHashedPassword = result[0]["pass"].ToString();
+                string nombreDeUsuario = result[0]["name"].ToString();
+                string storedHashedPassword = result[0]["password"].ToString();
 
                 // Verificar la contraseña actual
                 if (!PasswordHelper.VerifyPassword(currentPassword, storedHashedPassword))
@@ -240,10 +240,10 @@ namespace PalmScale.Repositories
                 string updateQuery = @"
                 UPDATE [dbo].[users]
                 SET 
-                    [pass] = @NewPassword,
+                    [password] = @NewPassword,
                     [password_temporal] = @passwordTemporal
                 WHERE 
-                    [correo] = @Email";
+                    [email] = @Email";
 
                 var updateParameters = new Dictionary<string, object>
                 {
@@ -283,11 +283,11 @@ namespace PalmScale.Repositories
                 // Obtener la contraseña almacenada
                 string query = @"
                 SELECT 
-                    [pass]
+                    [password]
                 FROM 
                     [dbo].[users]
                 WHERE 
-                    [correo] = @Email";
+                    [email] = @Email";
 
                 var parameters = new Dictionary<string, object>
                 {
@@ -300,7 +300,7 @@ namespace PalmScale.Repositories
                     throw new InvalidOperationException("El correo electrónico no está registrado.");
                 }
 
-                string storedHashedPassword = result[0]["pass"].ToString();
+                string storedHashedPassword = result[0]["password"].ToString();
 
                 // Verificar la contraseña actual
                 return PasswordHelper.VerifyPassword(currentPassword, storedHashedPassword);

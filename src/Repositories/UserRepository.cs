@@ -125,7 +125,7 @@ namespace PalmScale.Repositories
 
 
         /// <summary>
-        /// The role argument is not written, so a role change does not happen here.
+        /// Also moves the user's role_users row to the given role.
         /// </summary>
         public bool UpdateUser(int id, string name, string email, int rolId)
         {
@@ -138,11 +138,13 @@ namespace PalmScale.Repositories
                     [email] = @email, -- Aseguramos que se actualice el correo también
                     [updated_at] = @updated_at
                 WHERE 
-                    [id] = @id";
+                    [id] = @id;
+                UPDATE [dbo].[role_users] SET [role_id] = @role_id WHERE [user_id] = @id";
 
                 var parameters = new Dictionary<string, object>
                 {
                     { "@id", id },
+                    { "@role_id", rolId },
                     { "@name", name.Trim() },
                     { "@email", email.Trim() },
                     { "@updated_at", DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss:fff") }

@@ -88,7 +88,7 @@ namespace PalmScale.Repositories
 
         /// <summary>
         /// Every call stamps fecha_salida with the current time, so editing an already closed
-        /// weighing moves its exit time. The operador_salida column is not set here.
+        /// weighing moves its exit time. operador_salida is set to the instance's user id.
         /// </summary>
         public bool UpdateWeighingControl(int id, string placa, string producto, string conductor, string destino, string procedencia, double primer_pesada, double segunda_pesada, double peso_total, Double efectivo, string observacion)
         {
@@ -108,6 +108,7 @@ namespace PalmScale.Repositories
                     [efectivo] = @efectivo,
                     [observacion] = @observacion,
                     [fecha_salida] = @fecha_salida,
+                    [operador_salida] = @operador_salida,
                     [updated_at] = @updated_at
                 WHERE 
                     [id] = @id";
@@ -126,6 +127,7 @@ namespace PalmScale.Repositories
                     { "@efectivo", efectivo },
                     { "@observacion", observacion.Trim() },
                     { "@fecha_salida", DateTime.Now },
+                    { "@operador_salida", userId },
                     { "@updated_at", DateTime.Now }
                 };
 
