@@ -55,10 +55,24 @@ namespace PalmScale.Tests
             {
                 string mail = Directory.Exists(MailDir) ? Directory.GetFiles(MailDir, "*.eml").OrderByDescending(File.GetLastWriteTimeUtc)
                     .Select(File.ReadAllText).FirstOrDefault(m => m.IndexOf("To: " + address, StringComparison.OrdinalIgnoreCase) >= 0) : null;
-                if (mail != null) return mail;
+                if (mail != null) return Decode(mail);
                 System.Threading.Thread.Sleep(100);
             }
             return null;
+        }
+
+        // Mono sends the Spanish text in base64: the headers stay, the body is decoded.
+        private static string Decode(string mail)
+        {
+            int end = mail.IndexOf("\r\n\r\n");
+            if (end < 0 || mail.IndexOf("Content-Transfer-Encoding: base64", 0, end, StringComparison.OrdinalIgnoreCase) < 0) return mail;
+            return mail.Substring(0, end) + "\r\n\r\n" + System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(mail.Substring(end + 4).Trim()));
+        }
+
+        /// <summary>A private field of a form, such as one of its controls.</summary>
+        public static T Get<T>(object form, string field)
+        {
+            return (T)form.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form);
         }
 
         /// <summary>The open toasts as "title: message", newest last; closes them.</summary>

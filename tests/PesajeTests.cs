@@ -91,7 +91,7 @@ namespace PalmScale.Tests
         {
             Sql("UPDATE [dbo].[enterprises] SET [price] = 2, [unit] = 'kg' WHERE [id] = 1");
             new ClientsRepository().SaveClient("Cliente Pesaje", "08011999000111", "22334455", "pesaje@cliente.local", "Choloma");
-            Sql("INSERT INTO [dbo].[users] ([name], [email], [password], [created_at], [updated_at]) VALUES ('Operador Salida', 'salida@palmscale.local', '-', GETDATE(), GETDATE())");
+            Sql("INSERT INTO [dbo].[users] ([name], [email], [password]) VALUES ('Operador Salida', 'salida@palmscale.local', '-')");
             int salida = Convert.ToInt32(Sql("SELECT [id] FROM [dbo].[users] WHERE [email] = 'salida@palmscale.local'"));
             string entrada = (string)Sql("SELECT [name] FROM [dbo].[users] WHERE [id] = 1");
             using (var bascula = new Bascula("/dev/ttyUSB61", 15200.5))

@@ -47,7 +47,7 @@ static class Server
     public static void Start(TcpClient client) => new Thread(() =>
     {
         try { Serve(client); }
-        catch (Exception e) when (e is IOException || e is SocketException || e is ObjectDisposedException) { }
+        catch (Exception e) when (e is not OutOfMemoryException) { }
         finally { client.Dispose(); }
     }) { IsBackground = true }.Start();
 
@@ -115,7 +115,7 @@ static class Server
         {
             while (r.BaseStream.Position < r.BaseStream.Length) values.Add(Tds.Param(r));
         }
-        catch (Exception e) when (e is NotSupportedException || e is EndOfStreamException)
+        catch (Exception e)
         {
             w.Error(e.Message);
             w.Done(0xFE, 2, 0, 0);

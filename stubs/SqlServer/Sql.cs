@@ -54,7 +54,7 @@ static class Sql
                 foreach (var row in rows) w.Row(row, kinds);
                 w.Done(done, 0x11, cmd, cmd == 0xC1 ? rows.Count : Math.Max(r.RecordsAffected, rows.Count));
             }
-            catch (Exception e) when (e is SqliteException || e is InvalidOperationException)
+            catch (Exception e)
             {
                 w.Error(e.Message, e is SqliteException ? 50000 : 137);
                 w.Done(rpc ? (byte)0xFE : (byte)0xFD, 2, 0, 0);

@@ -1,7 +1,8 @@
 // Stand-in for the mail server (SMTP) that PalmScale sends through; for development and tests only.
 // Usage: node smtp.js <port> <user> <password> <outdir> <key.pem> <cert.pem>
 // Listens on 127.0.0.1, offers STARTTLS, accepts AUTH PLAIN/LOGIN for the one account given and
-// writes each message whole to <outdir>/<timestamp>-<n>.eml. Prints "listening" when ready.
+// writes each message whole to <outdir>/<timestamp>-<n>.eml. Prints "listening" when ready;
+// ends when its parent process ends.
 const fs = require('fs');
 const path = require('path');
 const { SMTPServer } = require('smtp-server');
@@ -41,3 +42,6 @@ const server = new SMTPServer({
 });
 server.on('error', e => console.error('smtp error: ' + e.message));
 server.listen(Number(port), '127.0.0.1', () => console.log('listening'));
+// Ends with the process that started it (a test run that died cannot leave it behind).
+const parent = process.ppid;
+setInterval(() => process.ppid === parent || process.exit(0), 1000).unref();
