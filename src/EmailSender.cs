@@ -21,6 +21,12 @@ namespace PalmScale
 
         public void SendPasswordChangeConfirmationEmail(string email, string nombre)
         {
+            // El primer administrador cambia su contraseña antes de que exista configuración de
+            // correo; el aviso se omite entonces, el cambio ya quedó guardado.
+            if (new EmailRepository().GetEmailSettings().Count == 0)
+            {
+                return;
+            }
             Send(email, "Contraseña actualizada - PalmScale",
                 $"Hola {nombre},\n\nLa contraseña de tu cuenta se cambió correctamente.\n\n" +
                 "Si no realizaste este cambio, comunícate con el administrador.\n\nPalmScale");

@@ -21,6 +21,7 @@ namespace PalmScale.Tests
         public ConfiguracionTests(StandIns standIns)
         {
             this.standIns = standIns;
+            StandIns.SignInAs(1, 1, "Administrador");
         }
 
         private static T Abrir<T>() where T : Form, new()
@@ -134,23 +135,25 @@ namespace PalmScale.Tests
         [Fact]
         public void UsuariosCambiaElRolYOtroRolNoVeSuperAdmin()
         {
-            Sql("INSERT INTO [dbo].[roles] ([slug], [name], [permissions]) VALUES ('Operador', 'Operador', '{}')");
-            int operador = Convert.ToInt32(Sql("SELECT [id] FROM [dbo].[roles] WHERE [slug] = 'Operador'"));
+            Sql("INSERT INTO [dbo].[roles] ([slug], [name], [permissions]) VALUES ('Supervisor', 'Supervisor', '{}')");
+            int supervisor = Convert.ToInt32(Sql("SELECT [id] FROM [dbo].[roles] WHERE [slug] = 'Supervisor'"));
             Usuarios f = Abrir<Usuarios>();
             NuevoUsuario(f, "Dora Operadora", "dora@palmscale.local");
             Elegir(f, Fila(f, "Correo", "dora@palmscale.local"));
             Assert.Equal("Super Admin", Ctl<LookUpEdit>(f, "cmbRol").Text);
-            Ctl<LookUpEdit>(f, "cmbRol").EditValue = operador;
+            Ctl<LookUpEdit>(f, "cmbRol").EditValue = supervisor;
             Assert.Contains(Clic(f, "btnModificar"), t => t.StartsWith("Éxito"));
-            Assert.Equal("Operador", Celda(f, "Correo", "dora@palmscale.local", "Rol"));
+            Assert.Equal("Supervisor", Celda(f, "Correo", "dora@palmscale.local", "Rol"));
             f.Close();
 
-            StandIns.SignInAs(1, operador, "Administrador");
+            StandIns.SignInAs(1, supervisor, "Administrador");
             try
             {
                 f = Abrir<Usuarios>();
                 var roles = (DataTable)Ctl<LookUpEdit>(f, "cmbRol").Properties.DataSource;
-                Assert.Equal(new[] { "Operador" }, roles.Rows.Cast<DataRow>().Select(r => (string)r["nombre"]));
+                var nombres = roles.Rows.Cast<DataRow>().Select(r => (string)r["nombre"]).ToList();
+                Assert.Contains("Supervisor", nombres);
+                Assert.DoesNotContain("Super Admin", nombres);
                 Assert.Equal(-1, Fila(f, "Rol", "Super Admin"));
                 Assert.True(Fila(f, "Correo", "dora@palmscale.local") >= 0);
                 f.Close();

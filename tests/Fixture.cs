@@ -21,11 +21,23 @@ namespace PalmScale.Tests
     {
         public static readonly string Root = FindRoot();
         public readonly string MailDir = Path.Combine(Path.GetTempPath(), "palmscale-mail-" + Guid.NewGuid().ToString("N"));
-        private readonly Process sql, smtp;
+        private Process sql, smtp;
 
         public StandIns()
         {
-            int sqlPort = FreePort(), smtpPort = FreePort();
+            try
+            {
+                Start(FreePort(), FreePort());
+            }
+            catch
+            {
+                Dispose();
+                throw;
+            }
+        }
+
+        private void Start(int sqlPort, int smtpPort)
+        {
             string certs = Path.Combine(Root, "stubs", "mail", "certs");
             Run("bash", Quote(Path.Combine(Root, "stubs", "mail", "certs.sh")) + " " + Quote(certs)).WaitForExit();
             sql = Start("dotnet", Quote(Path.Combine(Root, "stubs", "SqlServer", "bin", "Debug", "net10.0", "SqlServer.dll")) + " " + sqlPort + " " + Quote(Path.Combine(Root, "database", "palmscale.sql")));
@@ -88,7 +100,7 @@ namespace PalmScale.Tests
         {
             foreach (var p in new[] { sql, smtp })
             {
-                try { p.Kill(); } catch (InvalidOperationException) { }
+                try { p?.Kill(); } catch (InvalidOperationException) { }
             }
         }
 
