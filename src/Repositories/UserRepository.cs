@@ -102,8 +102,7 @@ namespace PalmScale.Repositories
 
                         // The user row and the role link are separate statements with no
                         // transaction; if this insert fails, the user stays without a role and
-                        // would then not be able to log in, since the login query inner-joins
-                        // role_users.
+                        // would then not be able to log in: the login reports the missing role.
                         _dataAccess.ExecuteNonQuery(queryRolUser, parametersRolUser);
 
                         // Enviar correo de bienvenida
