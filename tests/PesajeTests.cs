@@ -19,6 +19,11 @@ namespace PalmScale.Tests
     [Collection("StandIns")]
     public class PesajeTests
     {
+        public PesajeTests()
+        {
+            StandIns.SignInAs(1, 1, "Administrador");
+        }
+
         // stubs/scale/scale.sh on its own port; the weight it sends is read from a file.
         private sealed class Bascula : IDisposable
         {

@@ -202,122 +202,92 @@ namespace PalmScale.Configuracion
             ((ISupportInitialize)(this.gridControl1)).BeginInit();
             ((ISupportInitialize)(this.gridView1)).BeginInit();
             this.SuspendLayout();
-            // 
-            // lblServidor
-            // 
+
             this.lblServidor.Location = new Point(20, 15);
             this.lblServidor.Name = "lblServidor";
             this.lblServidor.Size = new Size(200, 16);
             this.lblServidor.Text = "Servidor SMTP";
-            // 
-            // txtServidor
-            // 
+
             this.txtServidor.Location = new Point(20, 33);
             this.txtServidor.Name = "txtServidor";
             this.txtServidor.Size = new Size(260, 22);
             this.txtServidor.TabIndex = 0;
-            // 
-            // lblPuerto
-            // 
+
             this.lblPuerto.Location = new Point(300, 15);
             this.lblPuerto.Name = "lblPuerto";
             this.lblPuerto.Size = new Size(200, 16);
             this.lblPuerto.Text = "Puerto";
-            // 
-            // txtPuerto
-            // 
+
             this.txtPuerto.Location = new Point(300, 33);
             this.txtPuerto.Name = "txtPuerto";
             this.txtPuerto.Size = new Size(120, 22);
             this.txtPuerto.TabIndex = 1;
-            // 
-            // lblCorreo
-            // 
+
             this.lblCorreo.Location = new Point(20, 65);
             this.lblCorreo.Name = "lblCorreo";
             this.lblCorreo.Size = new Size(200, 16);
             this.lblCorreo.Text = "Correo";
-            // 
-            // txtCorreo
-            // 
+
             this.txtCorreo.Location = new Point(20, 83);
             this.txtCorreo.Name = "txtCorreo";
             this.txtCorreo.Size = new Size(260, 22);
             this.txtCorreo.TabIndex = 2;
-            // 
-            // lblContrasena
-            // 
+
             this.lblContrasena.Location = new Point(300, 65);
             this.lblContrasena.Name = "lblContrasena";
             this.lblContrasena.Size = new Size(200, 16);
             this.lblContrasena.Text = "Contraseña";
-            // 
-            // txtContrasena
-            // 
+
             this.txtContrasena.Location = new Point(300, 83);
             this.txtContrasena.Name = "txtContrasena";
             this.txtContrasena.Properties.UseSystemPasswordChar = true;
             this.txtContrasena.Size = new Size(260, 22);
             this.txtContrasena.TabIndex = 3;
-            // 
-            // btnGuardar
-            // 
+
             this.btnGuardar.Location = new Point(20, 125);
             this.btnGuardar.Name = "btnGuardar";
             this.btnGuardar.Size = new Size(110, 32);
             this.btnGuardar.TabIndex = 4;
             this.btnGuardar.Text = "Guardar";
             this.btnGuardar.Click += new EventHandler(this.btnGuardar_Click);
-            // 
-            // btnModificar
-            // 
+
             this.btnModificar.Location = new Point(140, 125);
             this.btnModificar.Name = "btnModificar";
             this.btnModificar.Size = new Size(110, 32);
             this.btnModificar.TabIndex = 5;
             this.btnModificar.Text = "Modificar";
             this.btnModificar.Click += new EventHandler(this.btnModificar_Click);
-            // 
-            // btnProbar
-            // 
+
             this.btnProbar.Location = new Point(260, 125);
             this.btnProbar.Name = "btnProbar";
             this.btnProbar.Size = new Size(110, 32);
             this.btnProbar.TabIndex = 6;
             this.btnProbar.Text = "Probar";
             this.btnProbar.Click += new EventHandler(this.btnProbar_Click);
-            // 
-            // btnLimpiar
-            // 
+
             this.btnLimpiar.Location = new Point(380, 125);
             this.btnLimpiar.Name = "btnLimpiar";
             this.btnLimpiar.Size = new Size(110, 32);
             this.btnLimpiar.TabIndex = 7;
             this.btnLimpiar.Text = "Limpiar";
             this.btnLimpiar.Click += new EventHandler(this.btnLimpiar_Click);
-            // 
-            // gridControl1
-            // 
+
             this.gridControl1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             this.gridControl1.Location = new Point(20, 175);
             this.gridControl1.MainView = this.gridView1;
             this.gridControl1.Name = "gridControl1";
-            this.gridControl1.Size = new Size(820, 370);
+            this.gridControl1.Size = new Size(640, 370);
             this.gridControl1.TabIndex = 8;
             this.gridControl1.ViewCollection.AddRange(new BaseView[] { this.gridView1 });
-            // 
-            // gridView1
-            // 
+
             this.gridView1.GridControl = this.gridControl1;
             this.gridView1.Name = "gridView1";
             this.gridView1.OptionsBehavior.Editable = false;
             this.gridView1.RowClick += new RowClickEventHandler(this.gridView1_RowClick);
-            // 
-            // Correo
-            // 
+
             this.AutoScaleDimensions = new SizeF(6F, 13F);
             this.AutoScaleMode = AutoScaleMode.Font;
-            this.ClientSize = new Size(860, 560);
+            this.ClientSize = new Size(680, 560);
             this.Controls.AddRange(new Control[] { this.lblServidor, this.txtServidor, this.lblPuerto, this.txtPuerto, this.lblCorreo, this.txtCorreo, this.lblContrasena, this.txtContrasena, this.btnGuardar, this.btnModificar, this.btnProbar, this.btnLimpiar, this.gridControl1 });
             this.Name = "Correo";
             this.Text = "Correo";

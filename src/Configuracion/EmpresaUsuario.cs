@@ -151,16 +151,12 @@ namespace PalmScale.Configuracion
             ((ISupportInitialize)(this.gridControl1)).BeginInit();
             ((ISupportInitialize)(this.gridView1)).BeginInit();
             this.SuspendLayout();
-            // 
-            // lblEmpresa
-            // 
+
             this.lblEmpresa.Location = new Point(20, 15);
             this.lblEmpresa.Name = "lblEmpresa";
             this.lblEmpresa.Size = new Size(200, 16);
             this.lblEmpresa.Text = "Empresa";
-            // 
-            // cmbEmpresa
-            // 
+
             this.cmbEmpresa.Location = new Point(20, 33);
             this.cmbEmpresa.Name = "cmbEmpresa";
             this.cmbEmpresa.Properties.DisplayMember = "nombre";
@@ -168,16 +164,12 @@ namespace PalmScale.Configuracion
             this.cmbEmpresa.Properties.ValueMember = "id";
             this.cmbEmpresa.Size = new Size(260, 22);
             this.cmbEmpresa.TabIndex = 0;
-            // 
-            // lblUsuario
-            // 
+
             this.lblUsuario.Location = new Point(300, 15);
             this.lblUsuario.Name = "lblUsuario";
             this.lblUsuario.Size = new Size(200, 16);
             this.lblUsuario.Text = "Usuario";
-            // 
-            // cmbUsuario
-            // 
+
             this.cmbUsuario.Location = new Point(300, 33);
             this.cmbUsuario.Name = "cmbUsuario";
             this.cmbUsuario.Properties.DisplayMember = "nombre";
@@ -185,47 +177,37 @@ namespace PalmScale.Configuracion
             this.cmbUsuario.Properties.ValueMember = "id";
             this.cmbUsuario.Size = new Size(260, 22);
             this.cmbUsuario.TabIndex = 1;
-            // 
-            // btnGuardar
-            // 
+
             this.btnGuardar.Location = new Point(20, 75);
             this.btnGuardar.Name = "btnGuardar";
             this.btnGuardar.Size = new Size(110, 32);
             this.btnGuardar.TabIndex = 2;
             this.btnGuardar.Text = "Guardar";
             this.btnGuardar.Click += new EventHandler(this.btnGuardar_Click);
-            // 
-            // btnLimpiar
-            // 
+
             this.btnLimpiar.Location = new Point(140, 75);
             this.btnLimpiar.Name = "btnLimpiar";
             this.btnLimpiar.Size = new Size(110, 32);
             this.btnLimpiar.TabIndex = 3;
             this.btnLimpiar.Text = "Limpiar";
             this.btnLimpiar.Click += new EventHandler(this.btnLimpiar_Click);
-            // 
-            // gridControl1
-            // 
+
             this.gridControl1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             this.gridControl1.Location = new Point(20, 125);
             this.gridControl1.MainView = this.gridView1;
             this.gridControl1.Name = "gridControl1";
-            this.gridControl1.Size = new Size(820, 420);
+            this.gridControl1.Size = new Size(640, 420);
             this.gridControl1.TabIndex = 4;
             this.gridControl1.ViewCollection.AddRange(new BaseView[] { this.gridView1 });
-            // 
-            // gridView1
-            // 
+
             this.gridView1.GridControl = this.gridControl1;
             this.gridView1.Name = "gridView1";
             this.gridView1.OptionsBehavior.Editable = false;
             this.gridView1.RowClick += new RowClickEventHandler(this.gridView1_RowClick);
-            // 
-            // EmpresaUsuario
-            // 
+
             this.AutoScaleDimensions = new SizeF(6F, 13F);
             this.AutoScaleMode = AutoScaleMode.Font;
-            this.ClientSize = new Size(860, 560);
+            this.ClientSize = new Size(680, 560);
             this.Controls.AddRange(new Control[] { this.lblEmpresa, this.cmbEmpresa, this.lblUsuario, this.cmbUsuario, this.btnGuardar, this.btnLimpiar, this.gridControl1 });
             this.Name = "EmpresaUsuario";
             this.Text = "Asignar Empresa";

@@ -206,110 +206,84 @@ namespace PalmScale.Configuracion
             ((ISupportInitialize)(this.gridControl1)).BeginInit();
             ((ISupportInitialize)(this.gridView1)).BeginInit();
             this.SuspendLayout();
-            // 
-            // lblNombre
-            // 
+
             this.lblNombre.Location = new Point(20, 15);
             this.lblNombre.Name = "lblNombre";
             this.lblNombre.Size = new Size(200, 16);
             this.lblNombre.Text = "Nombre";
-            // 
-            // txtNombre
-            // 
+
             this.txtNombre.Location = new Point(20, 33);
             this.txtNombre.Name = "txtNombre";
             this.txtNombre.Size = new Size(260, 22);
             this.txtNombre.TabIndex = 0;
-            // 
-            // lblCorreo
-            // 
+
             this.lblCorreo.Location = new Point(300, 15);
             this.lblCorreo.Name = "lblCorreo";
             this.lblCorreo.Size = new Size(200, 16);
             this.lblCorreo.Text = "Correo";
-            // 
-            // txtCorreo
-            // 
+
             this.txtCorreo.Location = new Point(300, 33);
             this.txtCorreo.Name = "txtCorreo";
             this.txtCorreo.Size = new Size(260, 22);
             this.txtCorreo.TabIndex = 1;
-            // 
-            // lblRol
-            // 
-            this.lblRol.Location = new Point(580, 15);
+
+            this.lblRol.Location = new Point(20, 65);
             this.lblRol.Name = "lblRol";
             this.lblRol.Size = new Size(200, 16);
             this.lblRol.Text = "Rol";
-            // 
-            // cmbRol
-            // 
-            this.cmbRol.Location = new Point(580, 33);
+
+            this.cmbRol.Location = new Point(20, 83);
             this.cmbRol.Name = "cmbRol";
             this.cmbRol.Properties.DisplayMember = "nombre";
             this.cmbRol.Properties.NullText = "";
             this.cmbRol.Properties.ValueMember = "id";
             this.cmbRol.Size = new Size(260, 22);
             this.cmbRol.TabIndex = 2;
-            // 
-            // btnGuardar
-            // 
-            this.btnGuardar.Location = new Point(20, 75);
+
+            this.btnGuardar.Location = new Point(20, 125);
             this.btnGuardar.Name = "btnGuardar";
             this.btnGuardar.Size = new Size(110, 32);
             this.btnGuardar.TabIndex = 3;
             this.btnGuardar.Text = "Guardar";
             this.btnGuardar.Click += new EventHandler(this.btnGuardar_Click);
-            // 
-            // btnModificar
-            // 
-            this.btnModificar.Location = new Point(140, 75);
+
+            this.btnModificar.Location = new Point(140, 125);
             this.btnModificar.Name = "btnModificar";
             this.btnModificar.Size = new Size(110, 32);
             this.btnModificar.TabIndex = 4;
             this.btnModificar.Text = "Modificar";
             this.btnModificar.Click += new EventHandler(this.btnModificar_Click);
-            // 
-            // btnEliminar
-            // 
-            this.btnEliminar.Location = new Point(260, 75);
+
+            this.btnEliminar.Location = new Point(260, 125);
             this.btnEliminar.Name = "btnEliminar";
             this.btnEliminar.Size = new Size(110, 32);
             this.btnEliminar.TabIndex = 5;
             this.btnEliminar.Text = "Eliminar";
             this.btnEliminar.Click += new EventHandler(this.btnEliminar_Click);
-            // 
-            // btnLimpiar
-            // 
-            this.btnLimpiar.Location = new Point(380, 75);
+
+            this.btnLimpiar.Location = new Point(380, 125);
             this.btnLimpiar.Name = "btnLimpiar";
             this.btnLimpiar.Size = new Size(110, 32);
             this.btnLimpiar.TabIndex = 6;
             this.btnLimpiar.Text = "Limpiar";
             this.btnLimpiar.Click += new EventHandler(this.btnLimpiar_Click);
-            // 
-            // gridControl1
-            // 
+
             this.gridControl1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            this.gridControl1.Location = new Point(20, 125);
+            this.gridControl1.Location = new Point(20, 175);
             this.gridControl1.MainView = this.gridView1;
             this.gridControl1.Name = "gridControl1";
-            this.gridControl1.Size = new Size(820, 420);
+            this.gridControl1.Size = new Size(640, 370);
             this.gridControl1.TabIndex = 7;
             this.gridControl1.ViewCollection.AddRange(new BaseView[] { this.gridView1 });
-            // 
-            // gridView1
-            // 
+
             this.gridView1.GridControl = this.gridControl1;
             this.gridView1.Name = "gridView1";
             this.gridView1.OptionsBehavior.Editable = false;
             this.gridView1.RowClick += new RowClickEventHandler(this.gridView1_RowClick);
-            // 
-            // Usuarios
-            // 
+
             this.AutoScaleDimensions = new SizeF(6F, 13F);
             this.AutoScaleMode = AutoScaleMode.Font;
-            this.ClientSize = new Size(860, 560);
+            this.ClientSize = new Size(680, 560);
             this.Controls.AddRange(new Control[] { this.lblNombre, this.txtNombre, this.lblCorreo, this.txtCorreo, this.lblRol, this.cmbRol, this.btnGuardar, this.btnModificar, this.btnEliminar, this.btnLimpiar, this.gridControl1 });
             this.Name = "Usuarios";
             this.Text = "Usuarios";
