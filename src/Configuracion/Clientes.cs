@@ -64,18 +64,9 @@ namespace PalmScale.Configuracion
             }
         }
 
-        private bool CampoVacio(TextEdit campo, string nombre)
-        {
-            if (!string.IsNullOrWhiteSpace(campo.Text))
-                return false;
-            ToastManager.ShowError("Campo vacío", "El campo " + nombre + " no puede quedar vacío, por favor corregir.");
-            campo.Focus();
-            return true;
-        }
-
         private bool ValidarCampos()
         {
-            if (CampoVacio(txtNombre, "nombre"))
+            if (Pantalla.CampoVacio(txtNombre, "nombre"))
                 return false;
             if (!string.IsNullOrWhiteSpace(txtCorreo.Text) && !EmailValidator.IsValidEmail(txtCorreo.Text.Trim()))
             {
@@ -85,62 +76,29 @@ namespace PalmScale.Configuracion
             return true;
         }
 
-        private bool HaySeleccion()
-        {
-            if (idSeleccionado > 0)
-                return true;
-            ToastManager.ShowError("Sin selección", "Seleccione un cliente de la lista.");
-            return false;
-        }
-
-        /// <summary>
-        /// Runs one repository call, shows its result or its exception's message and reloads the
-        /// list.
-        /// </summary>
-        private void Ejecutar(Func<bool> accion, string exito, string fallo)
-        {
-            try
-            {
-                if (accion())
-                {
-                    ToastManager.ShowSuccess("Éxito", exito);
-                    Limpiar();
-                }
-                else
-                {
-                    ToastManager.ShowError("Error", fallo);
-                }
-            }
-            catch (Exception ex)
-            {
-                ToastManager.ShowError("Error", ex.Message);
-            }
-            CargarDatos();
-        }
-
         private void btnGuardar_Click(object sender, EventArgs e)
         {
             if (!ValidarCampos())
                 return;
             // SaveClient answers false for an RTN already registered.
             string rtn = txtRtn.Text.Trim();
-            Ejecutar(() => clientsRepository.SaveClient(txtNombre.Text, rtn, txtTelefono.Text, txtCorreo.Text, txtDireccion.Text),
+            Pantalla.Ejecutar(() => clientsRepository.SaveClient(txtNombre.Text, rtn, txtTelefono.Text, txtCorreo.Text, txtDireccion.Text),
                 "El cliente " + txtNombre.Text.Trim() + " se ha guardado correctamente.",
-                rtn.Length > 0 ? "El RTN " + rtn + " ya está registrado para otro cliente." : "No fue posible guardar el cliente.");
+                rtn.Length > 0 ? "El RTN " + rtn + " ya está registrado para otro cliente." : "No fue posible guardar el cliente.", Limpiar, CargarDatos);
         }
 
         private void btnModificar_Click(object sender, EventArgs e)
         {
-            if (HaySeleccion() && ValidarCampos() && !CampoVacio(txtRtn, "RTN"))
-                Ejecutar(() => clientsRepository.UpdateClient(idSeleccionado, txtNombre.Text, txtTelefono.Text, txtDireccion.Text, txtRtn.Text),
-                    "El cliente " + txtNombre.Text.Trim() + " se ha modificado correctamente.", "No fue posible modificar el cliente.");
+            if (Pantalla.HaySeleccion(idSeleccionado, "Seleccione un cliente de la lista.") && ValidarCampos() && !Pantalla.CampoVacio(txtRtn, "RTN"))
+                Pantalla.Ejecutar(() => clientsRepository.UpdateClient(idSeleccionado, txtNombre.Text, txtTelefono.Text, txtDireccion.Text, txtRtn.Text),
+                    "El cliente " + txtNombre.Text.Trim() + " se ha modificado correctamente.", "No fue posible modificar el cliente.", Limpiar, CargarDatos);
         }
 
         private void btnEliminar_Click(object sender, EventArgs e)
         {
-            if (HaySeleccion())
-                Ejecutar(() => clientsRepository.DeleteClient(idSeleccionado),
-                    "El cliente " + txtNombre.Text.Trim() + " se ha eliminado correctamente.", "No fue posible eliminar el cliente.");
+            if (Pantalla.HaySeleccion(idSeleccionado, "Seleccione un cliente de la lista."))
+                Pantalla.Ejecutar(() => clientsRepository.DeleteClient(idSeleccionado),
+                    "El cliente " + txtNombre.Text.Trim() + " se ha eliminado correctamente.", "No fue posible eliminar el cliente.", Limpiar, CargarDatos);
         }
 
         private void btnLimpiar_Click(object sender, EventArgs e)
@@ -156,21 +114,16 @@ namespace PalmScale.Configuracion
             txtNombre.Focus();
         }
 
-        private string Celda(int fila, string campo)
-        {
-            return Convert.ToString(gridView1.GetRowCellValue(fila, campo));
-        }
-
         private void gridView1_RowClick(object sender, RowClickEventArgs e)
         {
             if (e.RowHandle < 0)
                 return;
             idSeleccionado = Convert.ToInt32(gridView1.GetRowCellValue(e.RowHandle, "Id"));
-            txtNombre.Text = Celda(e.RowHandle, "Nombre");
-            txtRtn.Text = Celda(e.RowHandle, "RTN");
-            txtTelefono.Text = Celda(e.RowHandle, "Teléfono");
-            txtCorreo.Text = Celda(e.RowHandle, "Correo");
-            txtDireccion.Text = Celda(e.RowHandle, "Dirección");
+            txtNombre.Text = Pantalla.Celda(gridView1, e.RowHandle, "Nombre");
+            txtRtn.Text = Pantalla.Celda(gridView1, e.RowHandle, "RTN");
+            txtTelefono.Text = Pantalla.Celda(gridView1, e.RowHandle, "Teléfono");
+            txtCorreo.Text = Pantalla.Celda(gridView1, e.RowHandle, "Correo");
+            txtDireccion.Text = Pantalla.Celda(gridView1, e.RowHandle, "Dirección");
         }
 
         protected override void Dispose(bool disposing)

@@ -62,19 +62,10 @@ namespace PalmScale.Configuracion
             }
         }
 
-        private bool CampoVacio(TextEdit campo, string nombre)
-        {
-            if (!string.IsNullOrWhiteSpace(campo.Text))
-                return false;
-            ToastManager.ShowError("Campo vacío", "El campo " + nombre + " no puede quedar vacío, por favor corregir.");
-            campo.Focus();
-            return true;
-        }
-
         private bool ValidarCampos()
         {
             int puerto;
-            if (CampoVacio(txtServidor, "servidor SMTP") || CampoVacio(txtPuerto, "puerto") || CampoVacio(txtCorreo, "correo") || CampoVacio(txtContrasena, "contraseña"))
+            if (Pantalla.CampoVacio(txtServidor, "servidor SMTP") || Pantalla.CampoVacio(txtPuerto, "puerto") || Pantalla.CampoVacio(txtCorreo, "correo") || Pantalla.CampoVacio(txtContrasena, "contraseña"))
                 return false;
             if (!int.TryParse(txtPuerto.Text.Trim(), out puerto) || puerto <= 0 || puerto > 65535)
             {
@@ -121,9 +112,7 @@ namespace PalmScale.Configuracion
 
         private void btnModificar_Click(object sender, EventArgs e)
         {
-            if (idSeleccionado == 0)
-                ToastManager.ShowError("Sin selección", "Seleccione una configuración de la lista.");
-            else if (ValidarCampos())
+            if (Pantalla.HaySeleccion(idSeleccionado, "Seleccione una configuración de la lista.") && ValidarCampos())
                 Guardar();
         }
 
@@ -168,10 +157,10 @@ namespace PalmScale.Configuracion
             if (e.RowHandle < 0)
                 return;
             idSeleccionado = Convert.ToInt32(gridView1.GetRowCellValue(e.RowHandle, "Id"));
-            txtServidor.Text = Convert.ToString(gridView1.GetRowCellValue(e.RowHandle, "SMTP Server"));
-            txtPuerto.Text = Convert.ToString(gridView1.GetRowCellValue(e.RowHandle, "SMTP Port"));
-            txtCorreo.Text = Convert.ToString(gridView1.GetRowCellValue(e.RowHandle, "SMTP User"));
-            txtContrasena.Text = Convert.ToString(gridView1.GetRowCellValue(e.RowHandle, "SMTP Pass"));
+            txtServidor.Text = Pantalla.Celda(gridView1, e.RowHandle, "SMTP Server");
+            txtPuerto.Text = Pantalla.Celda(gridView1, e.RowHandle, "SMTP Port");
+            txtCorreo.Text = Pantalla.Celda(gridView1, e.RowHandle, "SMTP User");
+            txtContrasena.Text = Pantalla.Celda(gridView1, e.RowHandle, "SMTP Pass");
         }
 
         protected override void Dispose(bool disposing)

@@ -6,7 +6,6 @@ using PalmScale.Repositories;
 using PalmScale.Toast;
 using System;
 using System.ComponentModel;
-using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -106,25 +105,14 @@ namespace PalmScale.Configuracion
             cmbEmpresa.Focus();
         }
 
-        /// <summary>Selects the lookup item whose display name is the given one.</summary>
-        private static void Elegir(LookUpEdit campo, object nombre)
-        {
-            campo.EditValue = null;
-            DataTable tabla = campo.Properties.DataSource as DataTable;
-            if (tabla != null)
-                foreach (DataRow fila in tabla.Rows)
-                    if (Convert.ToString(fila["nombre"]) == Convert.ToString(nombre))
-                        campo.EditValue = fila["id"];
-        }
-
         private void gridView1_RowClick(object sender, RowClickEventArgs e)
         {
             if (e.RowHandle < 0)
                 return;
             // The list shows names only (no link is changed here); the lookups are set by the
             // matching ids.
-            Elegir(cmbEmpresa, gridView1.GetRowCellValue(e.RowHandle, "empresa"));
-            Elegir(cmbUsuario, gridView1.GetRowCellValue(e.RowHandle, "usuario"));
+            Pantalla.Elegir(cmbEmpresa, gridView1.GetRowCellValue(e.RowHandle, "empresa"));
+            Pantalla.Elegir(cmbUsuario, gridView1.GetRowCellValue(e.RowHandle, "usuario"));
         }
 
         protected override void Dispose(bool disposing)

@@ -6,7 +6,6 @@ using PalmScale.Repositories;
 using PalmScale.Toast;
 using System;
 using System.ComponentModel;
-using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -23,9 +22,6 @@ namespace PalmScale.Configuracion
 
         // Id del usuario elegido en la lista (0 = ninguno)
         private int idSeleccionado;
-
-        // Roles del lookup, para elegir el rol de la fila por su nombre
-        private DataTable roles;
 
         private LabelControl lblNombre;
         private TextEdit txtNombre;
@@ -51,8 +47,7 @@ namespace PalmScale.Configuracion
         {
             try
             {
-                roles = userRepository.GetRoles();
-                cmbRol.Properties.DataSource = roles;
+                cmbRol.Properties.DataSource = userRepository.GetRoles();
             }
             catch (Exception ex)
             {
@@ -73,18 +68,9 @@ namespace PalmScale.Configuracion
             }
         }
 
-        private bool CampoVacio(Control campo, string nombre)
-        {
-            if (!string.IsNullOrWhiteSpace(campo.Text))
-                return false;
-            ToastManager.ShowError("Campo vacío", "El campo " + nombre + " no puede quedar vacío, por favor corregir.");
-            campo.Focus();
-            return true;
-        }
-
         private bool ValidarCampos()
         {
-            if (CampoVacio(txtNombre, "nombre") || CampoVacio(txtCorreo, "correo") || CampoVacio(cmbRol, "rol"))
+            if (Pantalla.CampoVacio(txtNombre, "nombre") || Pantalla.CampoVacio(txtCorreo, "correo") || Pantalla.CampoVacio(cmbRol, "rol"))
                 return false;
             if (!EmailValidator.IsValidEmail(txtCorreo.Text.Trim()))
             {
@@ -94,59 +80,26 @@ namespace PalmScale.Configuracion
             return true;
         }
 
-        private bool HaySeleccion()
-        {
-            if (idSeleccionado > 0)
-                return true;
-            ToastManager.ShowError("Sin selección", "Seleccione un usuario de la lista.");
-            return false;
-        }
-
-        /// <summary>
-        /// Runs one repository call, shows its result or its exception's message and reloads the
-        /// list.
-        /// </summary>
-        private void Ejecutar(Func<bool> accion, string exito, string fallo)
-        {
-            try
-            {
-                if (accion())
-                {
-                    ToastManager.ShowSuccess("Éxito", exito);
-                    Limpiar();
-                }
-                else
-                {
-                    ToastManager.ShowError("Error", fallo);
-                }
-            }
-            catch (Exception ex)
-            {
-                ToastManager.ShowError("Error", ex.Message);
-            }
-            CargarDatos();
-        }
-
         private void btnGuardar_Click(object sender, EventArgs e)
         {
             if (ValidarCampos())
-                Ejecutar(() => userRepository.SaveUser(txtNombre.Text, txtCorreo.Text, Convert.ToInt32(cmbRol.EditValue)),
-                    "El usuario " + txtNombre.Text.Trim() + " se ha guardado; su contraseña se envió a " + txtCorreo.Text.Trim() + ".", "No fue posible guardar el usuario.");
+                Pantalla.Ejecutar(() => userRepository.SaveUser(txtNombre.Text, txtCorreo.Text, Convert.ToInt32(cmbRol.EditValue)),
+                    "El usuario " + txtNombre.Text.Trim() + " se ha guardado; su contraseña se envió a " + txtCorreo.Text.Trim() + ".", "No fue posible guardar el usuario.", Limpiar, CargarDatos);
         }
 
         private void btnModificar_Click(object sender, EventArgs e)
         {
-            if (HaySeleccion() && ValidarCampos())
-                Ejecutar(() => userRepository.UpdateUser(idSeleccionado, txtNombre.Text, txtCorreo.Text, Convert.ToInt32(cmbRol.EditValue)),
-                    "El usuario " + txtNombre.Text.Trim() + " se ha modificado correctamente.", "No fue posible modificar el usuario.");
+            if (Pantalla.HaySeleccion(idSeleccionado, "Seleccione un usuario de la lista.") && ValidarCampos())
+                Pantalla.Ejecutar(() => userRepository.UpdateUser(idSeleccionado, txtNombre.Text, txtCorreo.Text, Convert.ToInt32(cmbRol.EditValue)),
+                    "El usuario " + txtNombre.Text.Trim() + " se ha modificado correctamente.", "No fue posible modificar el usuario.", Limpiar, CargarDatos);
         }
 
         private void btnEliminar_Click(object sender, EventArgs e)
         {
             // DeleteUser throws a message listing the records that keep the user.
-            if (HaySeleccion())
-                Ejecutar(() => { userRepository.DeleteUser(idSeleccionado); return true; },
-                    "El usuario " + txtNombre.Text.Trim() + " se ha eliminado correctamente.", "No fue posible eliminar el usuario.");
+            if (Pantalla.HaySeleccion(idSeleccionado, "Seleccione un usuario de la lista."))
+                Pantalla.Ejecutar(() => { userRepository.DeleteUser(idSeleccionado); return true; },
+                    "El usuario " + txtNombre.Text.Trim() + " se ha eliminado correctamente.", "No fue posible eliminar el usuario.", Limpiar, CargarDatos);
         }
 
         private void btnLimpiar_Click(object sender, EventArgs e)
@@ -168,15 +121,10 @@ namespace PalmScale.Configuracion
             if (e.RowHandle < 0)
                 return;
             idSeleccionado = Convert.ToInt32(gridView1.GetRowCellValue(e.RowHandle, "Id"));
-            txtNombre.Text = Convert.ToString(gridView1.GetRowCellValue(e.RowHandle, "Nombre"));
-            txtCorreo.Text = Convert.ToString(gridView1.GetRowCellValue(e.RowHandle, "Correo"));
+            txtNombre.Text = Pantalla.Celda(gridView1, e.RowHandle, "Nombre");
+            txtCorreo.Text = Pantalla.Celda(gridView1, e.RowHandle, "Correo");
             // The list shows the role's name; the lookup is set by the matching id.
-            string rol = Convert.ToString(gridView1.GetRowCellValue(e.RowHandle, "Rol"));
-            cmbRol.EditValue = null;
-            if (roles != null)
-                foreach (DataRow fila in roles.Rows)
-                    if (Convert.ToString(fila["nombre"]) == rol)
-                        cmbRol.EditValue = fila["id"];
+            Pantalla.Elegir(cmbRol, gridView1.GetRowCellValue(e.RowHandle, "Rol"));
         }
 
         protected override void Dispose(bool disposing)
