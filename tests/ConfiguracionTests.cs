@@ -33,19 +33,17 @@ namespace PalmScale.Tests
             return form;
         }
 
-        private static T Ctl<T>(Form f, string name) where T : Control => (T)f.Controls.Find(name, true)[0];
-
         // Pairs of control name and text.
         private static void Llenar(Form f, params string[] campos)
         {
             for (int i = 0; i < campos.Length; i += 2)
-                Ctl<Control>(f, campos[i]).Text = campos[i + 1];
+                StandIns.Ctl<Control>(f, campos[i]).Text = campos[i + 1];
         }
 
         // Clicks the button and returns the toasts it raised.
         private static string[] Clic(Form f, string boton)
         {
-            Ctl<SimpleButton>(f, boton).PerformClick();
+            StandIns.Ctl<SimpleButton>(f, boton).PerformClick();
             return StandIns.TakeToasts();
         }
 
@@ -64,17 +62,11 @@ namespace PalmScale.Tests
         private static void Elegir(Form f, int fila) =>
             f.GetType().GetMethod("gridView1_RowClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { Vista(f), new RowClickEventArgs(fila) });
 
-        private static object Sql(string query)
-        {
-            var rows = new PalmScale.config.BaseDataAccess().ExecuteScalarQuery(query);
-            return rows.Count > 0 ? rows[0].Values.First() : null;
-        }
-
         // Saves a Super Admin user through the screen and returns the password of the welcome mail.
         private string NuevoUsuario(Usuarios f, string nombre, string correo)
         {
             Llenar(f, "txtNombre", nombre, "txtCorreo", correo);
-            Ctl<LookUpEdit>(f, "cmbRol").EditValue = 1;
+            StandIns.Ctl<LookUpEdit>(f, "cmbRol").EditValue = 1;
             Assert.Contains(Clic(f, "btnGuardar"), t => t.StartsWith("Éxito"));
             Assert.True(Fila(f, "Correo", correo) >= 0);
             string mail = standIns.MailTo(correo);
@@ -97,7 +89,7 @@ namespace PalmScale.Tests
             Assert.Equal("Empresa Prueba", Celda(f, "RTN", "08019000111222", "Empresa"));
 
             Elegir(f, Fila(f, "RTN", "08019000111222"));
-            Assert.Equal("/dev/ttyUSB9", Ctl<TextEdit>(f, "txtPuerto").Text);
+            Assert.Equal("/dev/ttyUSB9", StandIns.Ctl<TextEdit>(f, "txtPuerto").Text);
             Llenar(f, "txtPrecio", "3.25");
             Assert.Contains(Clic(f, "btnModificar"), t => t.StartsWith("Éxito"));
             Assert.Equal(3.25, Convert.ToDouble(Vista(f).GetRowCellValue(Fila(f, "RTN", "08019000111222"), "Precio")));
@@ -135,13 +127,13 @@ namespace PalmScale.Tests
         [Fact]
         public void UsuariosCambiaElRolYOtroRolNoVeSuperAdmin()
         {
-            Sql("INSERT INTO [dbo].[roles] ([slug], [name], [permissions]) VALUES ('Supervisor', 'Supervisor', '{}')");
-            int supervisor = Convert.ToInt32(Sql("SELECT [id] FROM [dbo].[roles] WHERE [slug] = 'Supervisor'"));
+            StandIns.Sql("INSERT INTO [dbo].[roles] ([slug], [name], [permissions]) VALUES ('Supervisor', 'Supervisor', '{}')");
+            int supervisor = Convert.ToInt32(StandIns.Sql("SELECT [id] FROM [dbo].[roles] WHERE [slug] = 'Supervisor'"));
             Usuarios f = Abrir<Usuarios>();
             NuevoUsuario(f, "Dora Operadora", "dora@palmscale.local");
             Elegir(f, Fila(f, "Correo", "dora@palmscale.local"));
-            Assert.Equal("Super Admin", Ctl<LookUpEdit>(f, "cmbRol").Text);
-            Ctl<LookUpEdit>(f, "cmbRol").EditValue = supervisor;
+            Assert.Equal("Super Admin", StandIns.Ctl<LookUpEdit>(f, "cmbRol").Text);
+            StandIns.Ctl<LookUpEdit>(f, "cmbRol").EditValue = supervisor;
             Assert.Contains(Clic(f, "btnModificar"), t => t.StartsWith("Éxito"));
             Assert.Equal("Supervisor", Celda(f, "Correo", "dora@palmscale.local", "Rol"));
             f.Close();
@@ -150,7 +142,7 @@ namespace PalmScale.Tests
             try
             {
                 f = Abrir<Usuarios>();
-                var roles = (DataTable)Ctl<LookUpEdit>(f, "cmbRol").Properties.DataSource;
+                var roles = (DataTable)StandIns.Ctl<LookUpEdit>(f, "cmbRol").Properties.DataSource;
                 var nombres = roles.Rows.Cast<DataRow>().Select(r => (string)r["nombre"]).ToList();
                 Assert.Contains("Supervisor", nombres);
                 Assert.DoesNotContain("Super Admin", nombres);
@@ -194,7 +186,7 @@ namespace PalmScale.Tests
             Assert.Equal(1, Vista(f).RowCount);
 
             Elegir(f, 0);
-            Assert.Equal("palmscale@localhost", Ctl<TextEdit>(f, "txtCorreo").Text);
+            Assert.Equal("palmscale@localhost", StandIns.Ctl<TextEdit>(f, "txtCorreo").Text);
             Llenar(f, "txtContrasena", "mala");
             Assert.Contains(Clic(f, "btnProbar"), t => t.StartsWith("Prueba fallida: Error"));
             Llenar(f, "txtContrasena", "palmscale");
@@ -215,8 +207,8 @@ namespace PalmScale.Tests
 
             EmpresaUsuario f = Abrir<EmpresaUsuario>();
             Assert.Contains(Clic(f, "btnGuardar"), t => t.StartsWith("Campo vacío"));
-            var usuario = Ctl<LookUpEdit>(f, "cmbUsuario");
-            Ctl<LookUpEdit>(f, "cmbEmpresa").EditValue = 1;
+            var usuario = StandIns.Ctl<LookUpEdit>(f, "cmbUsuario");
+            StandIns.Ctl<LookUpEdit>(f, "cmbEmpresa").EditValue = 1;
             usuario.EditValue = ((DataTable)usuario.Properties.DataSource).Select("nombre = 'Carla Enlace'")[0]["id"];
             Assert.Contains(Clic(f, "btnGuardar"), t => t.StartsWith("Éxito"));
             Assert.Equal("PalmScale", Celda(f, "usuario", "Carla Enlace", "empresa"));

@@ -87,6 +87,19 @@ namespace PalmScale.Tests
             return (T)form.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form);
         }
 
+        /// <summary>A control of a form, found by name at any depth.</summary>
+        public static T Ctl<T>(Form f, string name) where T : Control
+        {
+            return (T)f.Controls.Find(name, true)[0];
+        }
+
+        /// <summary>The first value of the first row of a query, or null.</summary>
+        public static object Sql(string query)
+        {
+            var rows = new PalmScale.config.BaseDataAccess().ExecuteScalarQuery(query);
+            return rows.Count > 0 ? rows[0].Values.First() : null;
+        }
+
         /// <summary>The open toasts as "title: message", newest last; closes them.</summary>
         public static string[] TakeToasts()
         {

@@ -48,8 +48,6 @@ namespace PalmScale.Tests
             }
         }
 
-        private static T Ctl<T>(Form f, string name) where T : Control => (T)f.Controls.Find(name, true)[0];
-
         private static object Call(object o, string method, params object[] args) =>
             o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
 
@@ -63,12 +61,6 @@ namespace PalmScale.Tests
             return cond();
         }
 
-        private static object Sql(string query)
-        {
-            var rows = new PalmScale.config.BaseDataAccess().ExecuteScalarQuery(query);
-            return rows.Count > 0 ? rows[0].Values.First() : null;
-        }
-
         private static ControlPesaje Abrir()
         {
             ControlPesaje form = ControlPesaje.FormControlPesaje();
@@ -77,7 +69,7 @@ namespace PalmScale.Tests
             return form;
         }
 
-        private static GridView Vista(Form f) => (GridView)f.GetType().GetField("gridView1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+        private static GridView Vista(Form f) => StandIns.Get<GridView>(f, "gridView1");
 
         private static int Fila(Form f, string placa)
         {
@@ -89,16 +81,16 @@ namespace PalmScale.Tests
 
         private static void Click(Form f, string boton) => Call(f, boton + "_Click", null, EventArgs.Empty);
 
-        private static bool Peso(Form f, double peso) => Wait(() => Ctl<LabelControl>(f, "lblPeso").Text.Contains(peso.ToString("N2")));
+        private static bool Peso(Form f, double peso) => Wait(() => StandIns.Ctl<LabelControl>(f, "lblPeso").Text.Contains(peso.ToString("N2")));
 
         [Fact]
         public void EntradaYSalidaConPesosDeLaBascula()
         {
-            Sql("UPDATE [dbo].[enterprises] SET [price] = 2, [unit] = 'kg' WHERE [id] = 1");
+            StandIns.Sql("UPDATE [dbo].[enterprises] SET [price] = 2, [unit] = 'kg' WHERE [id] = 1");
             new ClientsRepository().SaveClient("Cliente Pesaje", "08011999000111", "22334455", "pesaje@cliente.local", "Choloma");
-            Sql("INSERT INTO [dbo].[users] ([name], [email], [password]) VALUES ('Operador Salida', 'salida@palmscale.local', '-')");
-            int salida = Convert.ToInt32(Sql("SELECT [id] FROM [dbo].[users] WHERE [email] = 'salida@palmscale.local'"));
-            string entrada = (string)Sql("SELECT [name] FROM [dbo].[users] WHERE [id] = 1");
+            StandIns.Sql("INSERT INTO [dbo].[users] ([name], [email], [password]) VALUES ('Operador Salida', 'salida@palmscale.local', '-')");
+            int salida = Convert.ToInt32(StandIns.Sql("SELECT [id] FROM [dbo].[users] WHERE [email] = 'salida@palmscale.local'"));
+            string entrada = (string)StandIns.Sql("SELECT [name] FROM [dbo].[users] WHERE [id] = 1");
             using (var bascula = new Bascula("/dev/ttyUSB61", 15200.5))
             {
                 Settings.Default.puertoCOM = bascula.Puerto;
@@ -106,11 +98,11 @@ namespace PalmScale.Tests
                 StandIns.TakeToasts();
                 Click(form, "btnGuardar");
                 Assert.Contains(StandIns.TakeToasts(), t => t.StartsWith("Campo vacío"));
-                Ctl<TextEdit>(form, "txtOperacion").Text = "Compra";
-                Ctl<TextEdit>(form, "txtPlaca").Text = "HAA-1234";
-                Ctl<TextEdit>(form, "txtProducto").Text = "Fruta de palma";
-                Ctl<TextEdit>(form, "txtConductor").Text = "Juan Pérez";
-                var cliente = Ctl<LookUpEdit>(form, "cmbCliente");
+                StandIns.Ctl<TextEdit>(form, "txtOperacion").Text = "Compra";
+                StandIns.Ctl<TextEdit>(form, "txtPlaca").Text = "HAA-1234";
+                StandIns.Ctl<TextEdit>(form, "txtProducto").Text = "Fruta de palma";
+                StandIns.Ctl<TextEdit>(form, "txtConductor").Text = "Juan Pérez";
+                var cliente = StandIns.Ctl<LookUpEdit>(form, "cmbCliente");
                 cliente.EditValue = ((DataTable)cliente.Properties.DataSource).Select("nombre = 'Cliente Pesaje'")[0]["id"];
                 Assert.True(Peso(form, 15200.5));
                 Click(form, "btnCapturar");
@@ -154,7 +146,7 @@ namespace PalmScale.Tests
             string id = repo.GetCustomer().Select("nombre = 'Cliente Filtro'")[0]["id"].ToString();
             foreach (string placa in new[] { "FIL-0001", "FIL-0002" })
                 Assert.True(repo.SaveWeighingControl("Venta", placa, "Aceite", id, "Ana", "Puerto Cortés", "Finca", 9000, 0, 0, 0, ""));
-            Sql("UPDATE [dbo].[pesajes] SET [created_at] = '2020-01-15 10:00:00' WHERE [placa] = 'FIL-0002'");
+            StandIns.Sql("UPDATE [dbo].[pesajes] SET [created_at] = '2020-01-15 10:00:00' WHERE [placa] = 'FIL-0002'");
 
             Settings.Default.puertoCOM = "/dev/ttyUSB69";
             ControlPesaje form = Abrir();
@@ -162,10 +154,10 @@ namespace PalmScale.Tests
             Assert.Contains(StandIns.TakeToasts(), t => t.StartsWith("Báscula"));
             Func<string, bool> hay = placa => Fila(form, placa) >= 0;
             Assert.True(hay("FIL-0001") && hay("FIL-0002"));
-            Ctl<DateEdit>(form, "dtDesde").DateTime = Ctl<DateEdit>(form, "dtHasta").DateTime = DateTime.Today;
+            StandIns.Ctl<DateEdit>(form, "dtDesde").DateTime = StandIns.Ctl<DateEdit>(form, "dtHasta").DateTime = DateTime.Today;
             Click(form, "btnFiltrar");
             Assert.True(hay("FIL-0001") && !hay("FIL-0002"));
-            Ctl<DateEdit>(form, "dtDesde").DateTime = Ctl<DateEdit>(form, "dtHasta").DateTime = new DateTime(2020, 1, 15);
+            StandIns.Ctl<DateEdit>(form, "dtDesde").DateTime = StandIns.Ctl<DateEdit>(form, "dtHasta").DateTime = new DateTime(2020, 1, 15);
             Click(form, "btnFiltrar");
             Assert.True(!hay("FIL-0001") && hay("FIL-0002"));
             Click(form, "btnTodos");
@@ -189,7 +181,7 @@ namespace PalmScale.Tests
                     if (dlg == null) return;
                     if (ticks++ == 0)
                     {
-                        Ctl<LookUpEdit>(dlg, "cmbPuertoCOM").EditValue = bascula.Puerto;
+                        StandIns.Ctl<LookUpEdit>(dlg, "cmbPuertoCOM").EditValue = bascula.Puerto;
                         Call(dlg, "btnGuardarCOM_Click", null, EventArgs.Empty);
                     }
                     else if (ticks > 25) dlg.Close(); // never hang on a dialog that did not save
@@ -198,7 +190,7 @@ namespace PalmScale.Tests
                 Click(form, "btnPuerto");
                 timer.Dispose();
                 Assert.Equal(bascula.Puerto, Settings.Default.puertoCOM);
-                Assert.Equal(bascula.Puerto, Sql("SELECT [com] FROM [dbo].[enterprises] WHERE [id] = 1"));
+                Assert.Equal(bascula.Puerto, StandIns.Sql("SELECT [com] FROM [dbo].[enterprises] WHERE [id] = 1"));
                 Assert.True(Peso(form, 777.5));
                 StandIns.TakeToasts();
                 form.Close();
