@@ -87,6 +87,7 @@ namespace PalmScale.Tests
             Llenar(f, "txtPrecio", "2.5");
             Assert.Contains(Clic(f, "btnGuardar"), t => t.StartsWith("Éxito"));
             Assert.Equal("Empresa Prueba", Celda(f, "RTN", "08019000111222", "Empresa"));
+            Assert.Single(new EnterpriseRepository().GetBasicEnterprise().Select("rtn = '08019000111222'"));
 
             Elegir(f, Fila(f, "RTN", "08019000111222"));
             Assert.Equal("/dev/ttyUSB9", StandIns.Ctl<TextEdit>(f, "txtPuerto").Text);

@@ -1,5 +1,6 @@
 using PalmScale.config;
 using System.Collections.Generic;
+using System.Data.SqlClient;
 using System.Linq;
 using Xunit;
 
@@ -10,7 +11,7 @@ namespace PalmScale.Tests
     public class SqlServerTests
     {
         [Fact]
-        public void FailingStatementGivesFalseNullOrEmptyAndInsertGivesId()
+        public void FailingStatementGivesFalseNullOrErrorAndInsertGivesId()
         {
             var db = new BaseDataAccess();
             const string falla = "SELECT [id] FROM [dbo].[no_existe]";
@@ -18,7 +19,7 @@ namespace PalmScale.Tests
             Assert.False(db.ExecuteNonQuery(falla));
             Assert.Contains(StandIns.TakeToasts(), t => t.Contains("Error al ejecutar la consulta") && t.Contains("no_existe"));
             Assert.Null(db.ExecuteQuery(falla));
-            Assert.Empty(db.ExecuteScalarQuery(falla));
+            Assert.Throws<SqlException>(() => db.ExecuteScalarQuery(falla));
 
             var cliente = new Dictionary<string, object> { { "@name", "Cliente Sql" }, { "@user_id", 1 } };
             Assert.True(db.ExecuteInsertAndGetId("INSERT INTO [dbo].[customers] ([name], [user_id]) OUTPUT INSERTED.id VALUES (@name, @user_id)", cliente, out int? id));

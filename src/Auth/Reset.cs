@@ -55,7 +55,9 @@ namespace PalmScale.Auth
         {
             string typedEmail = txtCorreo.Text;
             // An empty box is skipped here; RecoveryPassword reports an empty field on its own,
-            // and ErrorText is only set, never cleared or used to cancel.
+            // and RecoverPassword refuses an invalid address. ErrorText is cleared first so a
+            // corrected address loses the mark; it never cancels leaving the box.
+            txtCorreo.ErrorText = "";
             if (!string.IsNullOrEmpty(typedEmail))
             {
                 if(!EmailValidator.IsValidEmail(typedEmail))

@@ -27,6 +27,8 @@ namespace PalmScale.Pesa
 
         public string Resultado { get; private set; } // Propiedad pública
 
+        private const string SinPuertos = "No hay puertos disponibles...";
+
         private IContainer components = null;
 
         public ChangePortCom()
@@ -61,7 +63,7 @@ namespace PalmScale.Pesa
                 else
                 {
                     // Puedes mostrar un mensaje o dejar el ComboBox vacío
-                    items.Add("No hay puertos disponibles...");
+                    items.Add(SinPuertos);
                 }
 
                 // Asignar la lista de puertos al ComboBox
@@ -80,8 +82,8 @@ namespace PalmScale.Pesa
         {
             try
             {
-                // Blank or whitespace-only text is rejected before any port is closed or saved.
-                if (!string.IsNullOrEmpty(cmbPuertoCOM.Text.Trim()))
+                // Blank text, or the "no ports" item, is rejected before any port is closed or saved.
+                if (!string.IsNullOrEmpty(cmbPuertoCOM.Text.Trim()) && cmbPuertoCOM.Text.Trim() != SinPuertos)
                 {
                     string portName = PalmScale.Properties.Settings.Default.puertoCOM;
 

@@ -37,7 +37,7 @@ namespace PalmScale.Repositories
 
                     var checkParameters = new Dictionary<string, object>
                     {
-                        { "@rtn", rtn }
+                        { "@rtn", rtn.Trim() }
                     };
 
                     var result = _dataAccess.ExecuteScalarQuery(queryCheckRtn, checkParameters);
@@ -171,7 +171,7 @@ namespace PalmScale.Repositories
 
                     var checkParameters = new Dictionary<string, object>
                     {
-                        { "@rtn", newRtn }
+                        { "@rtn", newRtn.Trim() }
                     };
 
                     var checkResult = _dataAccess.ExecuteScalarQuery(queryCheckRtn, checkParameters);

@@ -232,7 +232,7 @@ namespace PalmScale.Repositories
             catch (Exception ex)
             {
                 // Manejar cualquier error y lanzar excepción
-                throw new Exception("Error al actualizar registros: " + ex.Message);
+                throw new Exception("Error al actualizar registros: " + ex.Message, ex);
             }
         }
 

@@ -123,7 +123,8 @@ namespace PalmScale.config
 
                         // Ejecutar la consulta y obtener el ID insertado
                         cmd.CommandText += "; SELECT SCOPE_IDENTITY();";
-                        insertedId = Convert.ToInt32(cmd.ExecuteScalar());
+                        object id = cmd.ExecuteScalar();
+                        insertedId = id == null || id is DBNull ? (int?)null : Convert.ToInt32(id);
                         return insertedId.HasValue;
                     }
                 }
@@ -177,6 +178,7 @@ namespace PalmScale.config
                 catch (SqlException ex)
                 {
                     Console.WriteLine("Error al ejecutar la consulta: " + ex.Message);
+                    throw; // Un error no debe confundirse con una consulta sin filas
                 }
             }
 
